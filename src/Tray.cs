@@ -57,6 +57,7 @@ public class Tray : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHand
 
         // Instantiate the ingredient prefab, and store a reference to the instance in the variable newIngredient
         GameObject newIngredient = Instantiate(ingredientPrefab, canvasTransform);
+        newIngredient.name = ingredientPrefab.name;
         RectTransform rectTransform = newIngredient.GetComponent<RectTransform>();
         
         // Set the ingredient onto the correct position, based on the tray position

@@ -16,8 +16,7 @@ public class timeBar : MonoBehaviour
     {
         queue = FindObjectOfType<customerQueue>();
         dayEnd = FindObjectOfType<DayEnd>();
-        // GetInt returns 0 when "Day" has never been saved, showing "Day 0".
-        dayText.text = "Day " + PlayerPrefs.GetInt("Day").ToString(); 
+        dayText.text = "Day " + PlayerPrefs.GetInt("Day", 1).ToString(); 
         
         AnimateBar();
     }
@@ -26,7 +25,7 @@ public class timeBar : MonoBehaviour
     {   
         if (Input.GetKeyDown(KeyCode.R))
         {
-            dayText.text = "Day " + PlayerPrefs.GetInt("Day").ToString();
+            dayText.text = "Day " + PlayerPrefs.GetInt("Day", 1).ToString();
         }
         // Check if the timer is completed, and customer count is zero
         if (timerCompleted && queue.customerCount == 0 && !dayEnd.dayEnded)

@@ -80,7 +80,8 @@ public class LTDescr
         }
         Vector3 start = from ??= read();
         float progress = time > 0f ? Math.Min(1f, (passed - delay) / time) : 1f;
-        write(start + (destination(start) - start) * ease(progress));
+        Vector3 end = destination(start);
+        write(progress < 1f ? start + (end - start) * ease(progress) : end);
         if (progress < 1f)
         {
             return false;
