@@ -19,7 +19,7 @@ public class JobTests
         {
             PlayerPrefs.SetInt("Day", day);
         }
-        UnityEngine.Random.InitState(7);
+        UnityEngine.Random.InitState(14);
         Time.timeScale = 1f;
         pauseMenu.GameIsPause = false;
         Play.Start(scene);
@@ -71,6 +71,8 @@ public class JobTests
                 Assert.Equal("bread", order.Last());
             }
         }
+        // With this seed one order reaches the most, 3 between the breads.
+        Assert.Contains(Customers(), c => !c.isBeggar && Order(c).Length == 5);
     }
 
     [Fact]
