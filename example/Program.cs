@@ -37,29 +37,30 @@ public static class Play
         {
             return;
         }
-        GameObject first = words.Length > 1 && words[0] != "wait" && words[0] != "key" ? Find(words[1]) : null;
         switch (words[0])
         {
             case "wait":
                 Wait(float.Parse(words[1], CultureInfo.InvariantCulture));
                 break;
             case "drag":
+                GameObject source = Find(words[1]);
                 GameObject target = words[2] == "-" ? null : Find(words[2]);
-                if (first != null && (target != null || words[2] == "-"))
+                if (source != null && (target != null || words[2] == "-"))
                 {
-                    Drag(first, target);
+                    Drag(source, target);
                 }
                 break;
             case "key":
                 Key(Enum.Parse<KeyCode>(words[1]));
                 break;
             case "click":
-                first?.GetComponent<Button>().onClick.Invoke();
+                Find(words[1])?.GetComponent<Button>().onClick.Invoke();
                 break;
             case "pick":
-                if (first != null)
+                GameObject dropdown = Find(words[1]);
+                if (dropdown != null)
                 {
-                    first.GetComponent<TMP_Dropdown>().value = int.Parse(words[2]);
+                    dropdown.GetComponent<TMP_Dropdown>().value = int.Parse(words[2]);
                 }
                 break;
             case "show":
