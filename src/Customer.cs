@@ -292,6 +292,9 @@ public class Customer : MonoBehaviour, IDropHandler
 
     void MoveAndDestroy()
     {
+        // A leaving customer takes no more drops, so it is paid and leaves only once.
+        onPosition = false;
+
         // Without an order panel the slot is never freed, the queue count is never reduced and the
         // customer is never destroyed.
         if (orderPanel != null)

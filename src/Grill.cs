@@ -103,7 +103,8 @@ public class Grill : MonoBehaviour, IDropHandler
                 ReplaceMeat(burnedMeatPrefab);
             }
         }
-        // The sound also stops when the meat was removed before it cooked.
+        // Also reached when the meat was destroyed on the grill; meat taken off stops the sound in
+        // StopCooking.
         audioManager.StopSFX();
     }
 
@@ -136,7 +137,8 @@ public class Grill : MonoBehaviour, IDropHandler
 
     void Update()
     {
-        // Taking the meat off the grill cancels cooking, so food that has left is never swapped.
+        // Taking the meat off the grill cancels cooking and its sound, so food that has left is
+        // never swapped.
         if (currentMeat && currentMeat.transform.parent != transform)
         {
           
@@ -150,6 +152,7 @@ public class Grill : MonoBehaviour, IDropHandler
         {
             StopCoroutine(cookingCoroutine);
             cookingCoroutine = null;
+            audioManager.StopSFX();
         }
     }
 }

@@ -173,6 +173,7 @@ public class JobTests
         Play.Drag(Get("BreadPot"), Board().gameObject);
         Play.Wait(2f);
         Play.Drag(meat, Board().GetChild(0).gameObject);
+        Assert.False(Get("AudioManager").GetComponent<AudioSource>().isPlaying);
         Play.Wait(10f);
         Assert.Equal("meat", meat.name);
         Assert.Equal(0, grill.childCount);
@@ -189,8 +190,13 @@ public class JobTests
         GameObject sandwich = Board().GetChild(0).gameObject;
         Play.Drag(Get("LettucePot"), sandwich);
         Play.Drag(Get("BreadPot"), sandwich);
+        Play.Drag(Get("BreadPot"), Board().gameObject);
+        GameObject second = Board().GetChild(1).gameObject;
         CustomerSlots slot = UnityEngine.Object.FindObjectsOfType<CustomerSlots>().Single(s => s.transform.position.x == customer.transform.position.x);
         Play.Drag(sandwich, customer.gameObject);
+        Assert.Equal("$ " + expected, TextOf("Points"));
+        // A leaving customer is not paid again.
+        Play.Drag(second, customer.gameObject);
         Assert.Equal("$ " + expected, TextOf("Points"));
         Play.Wait(3.05f);
         Assert.True(customer == null);
