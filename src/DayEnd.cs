@@ -18,6 +18,7 @@ public class DayEnd : MonoBehaviour
     public Text MoneyText;
     public Text dayNumber;
     public bool timerCompleted = false;
+    private bool continued = false;
 
     void Start()
     {
@@ -72,6 +73,13 @@ public class DayEnd : MonoBehaviour
 
     public void Continue()
     {
+        // A second press while the panel is leaving would save the next day twice.
+        if (continued)
+        {
+            return;
+        }
+        continued = true;
+
         int currentDay = PlayerPrefs.GetInt("Day", 1);
 
         currentDay++;

@@ -36,8 +36,9 @@ public class Slot : MonoBehaviour, IDropHandler
             // Add the ingredient to the slot's ingredient list
             ingredients.Add(dragControll.draggedIngredient);
 
-            // Make sure the ingredient is removed from the previous slot's ingredient list
-            if (dragControll.previousSlot != null && dragControll.previousSlot != this)
+            // Make sure the ingredient is removed from the previous slot's ingredient list; dropped
+            // back on this slot, its older entry goes
+            if (dragControll.previousSlot != null)
             {
                 dragControll.previousSlot.ingredients.Remove(dragControll.draggedIngredient);
             }
