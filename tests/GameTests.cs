@@ -10,7 +10,7 @@ using Xunit;
 // The stand-in is one static world, so the tests run one at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class GameTests
 {
     static void Start(string scene = "Game", int day = 0)
     {
